@@ -88,24 +88,21 @@ public class JobTests
         Assert.Equal("fox_002_jump", Playing(model));
         Assert.NotNull(GameObject.Find("impulsion"));
         Assert.NotNull(GameObject.Find("leafExplosion"));
-        Run(10);
-        float y = Fox.position.y;
-        Run(1, "Jump");
-        Assert.True(Fox.position.y - y > 0.09f);
-        Run(10);
-        y = Fox.position.y;
-        Run(1, "Jump");
-        Assert.True(Fox.position.y - y < 0.09f);
-        Run(22);
+        Run(33);
         Assert.Equal("fox_002_jump", Playing(model));
         Run(4);
         Assert.Equal("fox_003_fall", Playing(model));
-        Run(60);
+        Run(20);
         Assert.Equal("fox_001_run", Playing(model));
         Assert.Equal(0, Fox.position.y);
-        y = Fox.position.y;
-        Run(1, "Jump");
-        Assert.True(Fox.position.y - y > 0.09f);
+        // after landing: a jump, a second in the air, and a third that waits
+        foreach (bool jumps in new[] { true, true, false })
+        {
+            float y = Fox.position.y;
+            Run(1, "Jump");
+            Assert.Equal(jumps, Fox.position.y - y > 0.09f);
+            Run(10);
+        }
         float x = Fox.position.x;
         Run(10, "Switch Direction");
         Assert.Equal(x - 0.6f, Fox.position.x, 3);
