@@ -44,7 +44,7 @@ public class CutSceneManager: MonoBehaviour
         yield return null;
     }
 
-    void Scene0()
+    void SceneIntro()
     {
         if (Input.GetButtonDown("Jump") || Input.GetButtonDown("Switch Direction"))
         {
@@ -193,7 +193,7 @@ public class CutSceneManager: MonoBehaviour
     void Update()
     {
         if (sceneNb == 0)
-            Scene0();
+            SceneIntro();
         if (sceneNb == 1)
             SceneTooLate();
         if (sceneNb == 2)
