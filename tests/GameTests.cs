@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // each test loads a level as example/ builds it and runs frames with pressed buttons
-public class JobTests
+public class GameTests
 {
     static Transform Fox => GameObject.Find("fox").transform;
     static Transform Named(string name) => GameObject.Find(name).transform;
